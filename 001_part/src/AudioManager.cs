@@ -8,6 +8,12 @@ using System.Collections.Generic;
 public class AudioManager : MonoBehaviour
 {
     public AudioClip[] m_arrClip;
+
+    // 不与其他音效共用的音效下标
+    public class EAudioId
+    {
+        public const int EAT_GOLD = 4;
+    }
     public static AudioManager s_instance;
 
     AudioSource[] m_arrSource;

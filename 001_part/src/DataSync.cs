@@ -54,6 +54,21 @@ public class DataSync {
 
     public void SyncData(string uid)
     {
+        State = EDataSyncState.Syncing;
+        GetOpenCar(uid, res =>
+        {
+            TimerHeap.AddTimer(0, 0, () =>
+            {
+                if (CarInventory.s_instance.SyncData(ref res))
+                {
+                    UploadData(uid, res);
+                }
+                else
+                {
+                    State = EDataSyncState.Done;
+                }
+            });
+        });
     }
 
     public void UploadData(string uid, string data)

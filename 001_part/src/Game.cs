@@ -292,6 +292,10 @@ public class Game : MonoBehaviour
 		{
 			m_themeTpye = UnityEngine.Random.Range(0,4);
 		}
+		if (m_bNeedShowLike)
+		{
+			ShowLike();
+		}
 		// Cleared after the record check so the score display starts at zero for the next run.
 		m_score = 0;
 

@@ -6,6 +6,12 @@ using UnityEngine;
 /// </summary>
 public class PlatformUtil : MonoBehaviour
 {
+    public static PlatformUtil s_instance;
+
+    void Awake()
+    {
+        s_instance = this;
+    }
 
     public virtual void ShowAlert(string title, string msg, string strCancel, string strOk, Action onAlert)
     {
