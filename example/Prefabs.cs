@@ -122,7 +122,10 @@ public static class Prefabs
         menu.m_btnCar.gameObject.AddComponent<Animator>();
         Pulse(menu.m_btnCar.gameObject);
 
-        Fill(Screen<UIScoreMgr>("InGame", t));
+        var hud = Screen<UIScoreMgr>("InGame", t);
+        Fill(hud);
+        hud.m_goGuideLeft.AddComponent<Text>().text = "<< hold left";
+        hud.m_goGuideRight.AddComponent<Text>().text = "hold right >>";
 
         var over = Screen<UIGameOver>("GameOver", t);
         Fill(over);

@@ -129,7 +129,7 @@ public static class Program
             Console.WriteLine("car: " + Car.s_car.GetComponent<SpriteRenderer>().sprite.name);
         if (MapMgr.s_instance != null && Road.s_curRoad != null)
             Console.WriteLine("road: " + string.Join(" ", MapMgr.s_instance.m_listCurrentRoads
-                .Where(r => r.m_id >= Road.s_curRoad.m_id).Select(r => (r == Road.s_curRoad ? "*" : "") + s_roadKinds[r.m_type])));
+                .Where(r => r.m_id >= Road.s_curRoad.m_id).Select(r => (r == Road.s_curRoad ? "*" : "") + s_roadKinds[r.m_type] + (r.m_gold != null ? "(coin)" : ""))));
     }
 
     /// <summary>The number an UIImageNumber shows, read off its digit sprites.</summary>

@@ -308,6 +308,11 @@ public class Car : MonoBehaviour
 
     public void OnCrash()
     {
+        // Two walls can be hit in the same frame; the car crashes once.
+        if (m_bIsDied)
+        {
+            return;
+        }
         Bow();
         Die();
     }
@@ -394,8 +399,8 @@ public class Car : MonoBehaviour
         {
             Road roadCur = other.transform.parent.GetComponent<Road>() as Road;
 
-            // Needs a road with the next id to exist; type 2 on that road is passed as the flag.
-            int roadType = MapMgr.s_instance.GetRoadById(roadCur.m_id + 1).m_type;
+            // The hint is for the next corner ahead; type 2 (out to the left) is passed as the flag.
+            int roadType = MapMgr.s_instance.GetNextConer().m_type;
             EventDispatcher.TriggerEvent<bool>("Event.OnEnterGuideLine", roadType == 2);
         }
         else if (other.transform.CompareTag("GuideLeft"))
