@@ -131,6 +131,11 @@ public static class Prefabs
         Fill(over);
         over.m_btnCar.AddComponent<Button>();
         Pulse(over.m_btnCar);
+        over.m_txtShareTip.text = "分享得100金币";
+        foreach (var c in new Component[] { over.m_txtScore, over.m_imgNumScore, over.m_txtHighest, over.m_imgNumScoreHighest })
+            c.transform.SetParent(over.m_goType1.transform, false);
+        over.m_txtScore2.transform.SetParent(over.m_goType2.transform, false);
+        over.m_imgNumScore2.transform.SetParent(over.m_goType2.transform, false);
         var newRecord = Ui("m_txtNewRecord", over.m_goType2.transform);
         newRecord.AddComponent<Text>().text = "新纪录!";
         newRecord.AddComponent<Animation>().AddClip("NewRecord", 1f);
@@ -140,6 +145,8 @@ public static class Prefabs
         shop.m_goCarPrefab = CarItem();
         Fill(shop);
         shop.m_srollView.m_content = shop.m_listRoot;
+        shop.m_txtCost.transform.SetParent(shop.m_btnOnBuy.transform, false);
+        shop.m_txtNoMoney.transform.SetParent(shop.m_goNoMoney.transform, false);
 
         var help = Screen<UIHelp>("Help", t);
         Fill(help);
@@ -150,6 +157,7 @@ public static class Prefabs
         rank.m_perfabGird = row;
         Fill(rank);
         rank.m_goLoading.AddComponent<UIRotate>().m_rotateSpeed = 180;
+        rank.m_goLoading.AddComponent<Text>().text = "loading...";
 
         Screen<UILoading>("Loading", t);
         return root;
