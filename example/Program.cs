@@ -11,22 +11,7 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        string data = "save";
-        for (int i = 0; i + 1 < args.Length; i += 2)
-        {
-            switch (args[i])
-            {
-                case "--seed": UnityEngine.Random.InitState(int.Parse(args[i + 1])); break;
-                case "--data": data = args[i + 1]; break;
-                case "--user": Social.s_deviceAccount = args[i + 1]; break;
-                default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
-            }
-        }
-        Application.persistentDataPath = data;
-        AVOSCloud.AVClient.DataFolder = Path.Combine(data, "cloud");
-        Prefabs.Register();
-        Scenes.Register();
-        Engine.LoadLevel("PreLogo");
+        if (!Boot(args)) return 2;
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -35,6 +20,28 @@ public static class Program
         Engine.Broadcast("OnApplicationQuit");
         AVOSCloud.AVClient.WaitForSaves();
         return 0;
+    }
+
+    /// <summary>Takes the options, registers the scenes and prefabs and loads PreLogo.</summary>
+    public static bool Boot(string[] args)
+    {
+        string data = "save";
+        for (int i = 0; i + 1 < args.Length; i += 2)
+        {
+            switch (args[i])
+            {
+                case "--seed": UnityEngine.Random.InitState(int.Parse(args[i + 1])); break;
+                case "--data": data = args[i + 1]; break;
+                case "--user": Social.s_deviceAccount = args[i + 1]; break;
+                default: Console.Error.WriteLine("unknown option " + args[i]); return false;
+            }
+        }
+        Application.persistentDataPath = data;
+        AVOSCloud.AVClient.DataFolder = Path.Combine(data, "cloud");
+        Prefabs.Register();
+        Scenes.Register();
+        Engine.LoadLevel("PreLogo");
+        return true;
     }
 
     static void Frames(float seconds)
