@@ -124,7 +124,7 @@ public static class Program
             foreach (var t in g.GetComponents<RawImage>()) Console.WriteLine(g.name + ": " + (t.texture == null ? "-" : t.texture.name));
             foreach (var t in g.GetComponents<UIImageNumber>()) Console.WriteLine(g.name + ": " + Digits(g));
         }
-        var cars = live.SelectMany(g => g.GetComponents<UICarItem>()).ToList();
+        var cars = live.SelectMany(g => g.GetComponents<UICarItem>()).OrderBy(c => int.Parse(c.m_img.sprite.name.Substring(4))).ToList();
         if (cars.Count > 0)
             Console.WriteLine("cars: " + string.Join(" ", cars.Select(c => c.m_img.sprite.name + (c.m_img.color == Color.black ? "(black)" : ""))));
         if (Game.s_instance != null)
