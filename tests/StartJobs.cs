@@ -25,6 +25,8 @@ public class StartJobs
         Assert.Contains("m_txtRecord: 纪录：12", output);
         Assert.Contains("m_imgBg: MenuGrass_bg", output);
         Assert.Contains("theme: grass", output);
+        Assert.Contains("m_btnCar: pulsing", output);
+        Assert.Contains("m_btnCar: animated", Host.Play(Host.NewData("{\"money\":10}"), "wait 2;show"));
     }
 
     [Fact]

@@ -77,17 +77,10 @@ namespace UnityEngine
             return c;
         }
         public T GetComponent<T>() { return m_components.OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type t) { return m_components.FirstOrDefault(t.IsInstanceOfType); }
         public T[] GetComponents<T>() { return m_components.OfType<T>().ToArray(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return transform.Subtree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.m_components.OfType<T>()).ToArray();
-        }
-
-        /// <summary>The first active live object of that name.</summary>
-        public static GameObject Find(string name)
-        {
-            return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
     }
 
@@ -99,9 +92,7 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public bool CompareTag(string t) { return gameObject.CompareTag(t); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>()
         {
             for (var t = transform; t != null; t = t.parent)
@@ -123,7 +114,6 @@ namespace UnityEngine
             get { return m_enabled; }
             set { if (m_enabled != value) { m_enabled = value; Engine.Refresh(gameObject); } }
         }
-        public bool isActiveAndEnabled { get { return m_on; } }
     }
 
     public class Coroutine : YieldInstruction
@@ -154,7 +144,7 @@ namespace UnityEngine
     /// Parent and children with local position, z rotation and scale; world values are composed
     /// through the parents.
     /// </summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_parent;
         internal readonly List<Transform> m_children = new List<Transform>();
@@ -166,7 +156,6 @@ namespace UnityEngine
         public Transform root { get { return m_parent == null ? this : m_parent.root; } }
         public int childCount { get { return m_children.Count; } }
         public Transform GetChild(int i) { return m_children[i]; }
-        public IEnumerator GetEnumerator() { return m_children.ToList().GetEnumerator(); }
 
         internal IEnumerable<GameObject> Subtree()
         {
@@ -195,7 +184,6 @@ namespace UnityEngine
             get { return new Vector3(0, 0, Norm(WorldZ)); }
             set { m_localZ = Norm(value.z - (m_parent == null ? 0 : m_parent.WorldZ)); }
         }
-        public Vector3 localEulerAngles { get { return new Vector3(0, 0, Norm(m_localZ)); } set { m_localZ = Norm(value.z); } }
         public Quaternion rotation { get { return Quaternion.Euler(0, 0, eulerAngles.z); } set { eulerAngles = value.eulerAngles; } }
         static float Norm(float a) { a %= 360; return a < 0 ? a + 360 : a; }
 
