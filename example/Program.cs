@@ -44,7 +44,7 @@ public static class Program
         return true;
     }
 
-    static void Frames(float seconds)
+    public static void Frames(float seconds)
     {
         for (int i = 0; i < Math.Round(seconds * 60); i++) Engine.Frame();
     }

@@ -10,21 +10,16 @@ public class MapRules
 {
     static bool s_booted;
 
-    static void Frames(float seconds)
-    {
-        for (int i = 0; i < seconds * 60; i++) Engine.Frame();
-    }
-
     static MapMgr NewGame()
     {
         if (!s_booted)
         {
             Program.Boot(new[] { "--data", Host.NewData("{\"GameTime\":41}"), "--seed", "3" });
-            Frames(2);
+            Program.Frames(2);
             s_booted = true;
         }
         Game.s_instance.DoStartGame();
-        Frames(0.1f);
+        Program.Frames(0.1f);
         Car.s_car.enabled = false;
         return MapMgr.s_instance;
     }

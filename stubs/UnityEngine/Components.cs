@@ -120,7 +120,6 @@ namespace UnityEngine
         public bool Play(string clip) { if (Array.IndexOf(m_clipNames, clip) < 0) return false; m_playing = clip; m_start = Time.time; return true; }
         public bool Play() { return m_clipNames.Length > 0 && Play(m_clipNames[0]); }
         public void Stop(string clip) { if (m_playing == clip) m_playing = null; }
-        public void Stop() { m_playing = null; }
         internal override void OnEngineEnable() { if (playAutomatically) Play(); }
         public IEnumerator GetEnumerator()
         {
