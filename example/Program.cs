@@ -125,7 +125,11 @@ public static class Program
             foreach (var t in g.GetComponents<UIImageNumber>()) Console.WriteLine(g.name + ": " + Digits(g));
             var animator = g.GetComponent<Animator>();
             if (animator != null && animator.enabled) Console.WriteLine(g.name + ": animated");
-            else if (g.GetComponent<UITweenScale>() != null && g.transform.localScale != Vector3.one) Console.WriteLine(g.name + ": pulsing");
+            else
+            {
+                var tween = g.GetComponent<UITweenScale>();
+                if (tween != null && tween.m_aniType == UITween.AniType.PingPong && g.transform.localScale != Vector3.one) Console.WriteLine(g.name + ": pulsing");
+            }
         }
         var cars = live.SelectMany(g => g.GetComponents<UICarItem>()).OrderBy(c => int.Parse(c.m_img.sprite.name.Substring(4))).ToList();
         if (cars.Count > 0)

@@ -74,7 +74,10 @@ public class AfterGameJobs
         Assert.Contains("ad SDK: com.surge.AndroidAd.initBanner", output);
         Assert.Contains("ad SDK: com.surge.AndroidAd.doCloseBanner()", output.Split("> click m_btnOnPlay")[0]);
         Assert.Contains("ad SDK: com.surge.AndroidAd.showInset()", output);
-        Assert.Contains("begin ShowSplashAd", output);
+        // Home: the banner closes once; the Menu scene's second Game is gone before its Start, so no splash.
+        var home = output.Split("> click m_btnHome")[1];
+        Assert.Equal(1, Count(home, "doCloseBanner()"));
+        Assert.DoesNotContain("ShowSplashAd", output);
 
         output = Host.Play(Host.NewData("{\"GameTime\":6}"), "wait 2;click m_btnCar;wait 0.1;click m_btnOnPlay;wait 4;click m_btnHome;wait 0.5");
         Assert.DoesNotContain("ad SDK", output);
