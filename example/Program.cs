@@ -124,12 +124,9 @@ public static class Program
             foreach (var t in g.GetComponents<RawImage>()) Console.WriteLine(g.name + ": " + (t.texture == null ? "-" : t.texture.name));
             foreach (var t in g.GetComponents<UIImageNumber>()) Console.WriteLine(g.name + ": " + Digits(g));
             var animator = g.GetComponent<Animator>();
+            var tween = g.GetComponent<UITweenScale>();
             if (animator != null && animator.enabled) Console.WriteLine(g.name + ": animated");
-            else
-            {
-                var tween = g.GetComponent<UITweenScale>();
-                if (tween != null && tween.m_aniType == UITween.AniType.PingPong && g.transform.localScale != Vector3.one) Console.WriteLine(g.name + ": pulsing");
-            }
+            else if (tween != null && tween.m_aniType == UITween.AniType.PingPong && g.transform.localScale != Vector3.one) Console.WriteLine(g.name + ": pulsing");
         }
         var cars = live.SelectMany(g => g.GetComponents<UICarItem>()).OrderBy(c => int.Parse(c.m_img.sprite.name.Substring(4))).ToList();
         if (cars.Count > 0)
