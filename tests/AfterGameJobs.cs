@@ -38,6 +38,19 @@ public class AfterGameJobs
         Assert.Contains("m_lblNumber: 1", shows[2]);
         Assert.DoesNotContain("loading", shows[2]);
         Assert.Contains("screen: Menu", shows[3]);
+
+        // More rows than the cloud returns by default: the top ones still come first.
+        var rows = Enumerable.Range(1, 120).Select(i => "{\"name\":\"p" + i + "\",\"score\":" + i + ",\"objectId\":\"" + i + "\"}");
+        Host.Cloud(data, "Rank", "[" + string.Join(",", rows) + "]");
+        output = Host.Play(data, "wait 2;click m_btnRange;wait 1;show");
+        Assert.Contains("m_lblName: p120", output);
+        Assert.Equal(50, Count(output, "m_lblName: "));
+
+        // The cloud failing: an empty list, and loading stops.
+        Host.Cloud(data, "Rank", "unreadable");
+        output = Host.Play(data, "wait 2;click m_btnRange;wait 1;show");
+        Assert.Contains("screen: Rank", output);
+        Assert.DoesNotContain("loading", output);
     }
 
     [Fact]

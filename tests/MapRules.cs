@@ -77,4 +77,22 @@ public class MapRules
         Assert.Equal(free + 2, pool.Count);
         Assert.Contains(gold, pool);
     }
+    [Fact]
+    public void Scenery_is_kept_off_the_road_and_off_other_scenery()
+    {
+        var map = NewGame();
+        var scenery = map.m_objGenerator.gameObject.GetComponentsInChildren<SpriteRenderer>().Select(sr => sr.bounds).ToList();
+        for (int step = 0; step < 20; step++)
+        {
+            Advance(map);
+            var placed = map.m_objGenerator.gameObject.GetComponentsInChildren<SpriteRenderer>().Select(sr => sr.bounds).Except(scenery).ToList();
+            foreach (var b in placed)
+                Assert.DoesNotContain(map.m_listCurrentRoads, r => r.GetBounds().Intersects(b));
+            scenery.AddRange(placed);
+        }
+        Assert.NotEmpty(scenery);
+        for (int i = 0; i < scenery.Count; i++)
+            for (int j = i + 1; j < scenery.Count; j++)
+                Assert.False(scenery[i].Intersects(scenery[j]));
+    }
 }

@@ -35,7 +35,8 @@ public class ShopJobs
     {
         var data = Host.NewData("{\"GameTime\":41,\"money\":150}");
         Host.Cloud(data, "CarShop", "[{\"id\":\"u1\",\"car\":\"0,7\",\"objectId\":\"1\"},{\"id\":\"u2\",\"car\":\"0,2\",\"objectId\":\"2\"}]");
-        var output = Host.Play(data, "wait 2;click m_btnCar;wait 0.1;drag m_srollView -1520;wait 0.1;click m_btnOnBuy;wait 1;show", "--seed 6 --user u1");
+        const string buy = "wait 2;click m_btnCar;wait 0.1;drag m_srollView -1520;wait 0.1;click m_btnOnBuy;wait 1;show";
+        var output = Host.Play(data, buy, "--seed 6 --user u1");
         Assert.Contains("m_txtLoginTip: (已同步)", output);
         Assert.Contains("hero4 hero5(black) hero6(black) hero7 hero8(black)", output);
         var rows = Host.ReadCloud(data, "CarShop");
@@ -45,5 +46,11 @@ public class ShopJobs
         // A player with no row gets one of their own.
         Host.Play(data, "wait 2;click m_btnCar;wait 0.1;drag m_srollView 1140;wait 0.1;click m_btnOnBuy;wait 1", "--seed 6 --user u3");
         Assert.Contains("\"id\":\"u3\"", Host.ReadCloud(data, "CarShop"));
+
+        // The cloud failing: the shop says the sync failed.
+        data = Host.NewData("{\"GameTime\":41,\"money\":150}");
+        Host.Cloud(data, "CarShop", "unreadable");
+        output = Host.Play(data, buy, "--seed 6 --user u1");
+        Assert.Contains("m_txtLoginTip: (同步失败)", output);
     }
 }

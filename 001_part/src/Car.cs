@@ -293,7 +293,7 @@ public class Car : MonoBehaviour
 
         // Snaps to the target once this frame's step would pass it; otherwise extra drag slows the
         // car while straightening.
-        if (adjust > dir)
+        if (Mathf.Abs(adjust) > dir)
         {
             transform.eulerAngles = Vector3.forward.normalized * m_fTargetRotation;
             EndAdjust();

@@ -36,7 +36,7 @@ public class DataSync {
     }
 
     /// <summary>
-    /// Setting Done schedules the sync callback through TimerHeap, so it runs on the next
+    /// Setting Done or Fail schedules the sync callback through TimerHeap, so it runs on the next
     /// Game.Update tick on the main thread instead of inside the SDK's task continuation.
     /// </summary>
     public EDataSyncState State
@@ -45,7 +45,7 @@ public class DataSync {
         set
         {
             m_state = value;
-            if (m_state == EDataSyncState.Done && m_actOnSyncDone != null)
+            if ((m_state == EDataSyncState.Done || m_state == EDataSyncState.Fail) && m_actOnSyncDone != null)
             {
                 TimerHeap.AddTimer(0, 0, ()=> { m_actOnSyncDone.Invoke(); });
             }
@@ -84,9 +84,7 @@ public class DataSync {
         Debug.Log("Upload id:" + m_avo["id"]);
         m_avo.SaveAsync().ContinueWith((t) =>
         {
-            // Done is set whether the save succeeded or failed, because the task result is never
-            // checked.
-            State = EDataSyncState.Done;
+            State = t.IsFaulted ? EDataSyncState.Fail : EDataSyncState.Done;
         });
     }
 
@@ -95,6 +93,12 @@ public class DataSync {
         AVQuery<AVObject> query = new AVQuery<AVObject>("CarShop")
             .WhereEqualTo("id", uid);
         query.FindAsync().ContinueWith(t => {
+            // A failed query ends the sync as Fail; getRes is not called.
+            if (t.IsFaulted)
+            {
+                State = EDataSyncState.Fail;
+                return;
+            }
             var tr = t.Result;
             // Cleared first so a query with no match yields an empty string and not the previous
             // record.

@@ -94,6 +94,7 @@ public class MapMgr : MonoBehaviour {
                     RecycleGold(r.m_gold);
                 }
 				Recycle(r);
+				i--;
 			}
 		}
 
@@ -187,10 +188,12 @@ public class MapMgr : MonoBehaviour {
 				cornerType = GetCornerType();
 			}
 
-			// Pooled roads are reused by type before new ones are instantiated.
+			// Pooled roads are reused by type before new ones are instantiated; a pooled road is
+			// made active first, as its bounds are not updated while it is inactive.
 			if(m_dicRoadPool.ContainsKey(cornerType) && m_dicRoadPool[cornerType].Count > 0)
 			{
 				currentRoad = m_dicRoadPool[cornerType].Dequeue();
+				currentRoad.gameObject.SetActive(true);
 			}
 			else
 			{

@@ -142,10 +142,14 @@ public class MapObjectGenerator : MonoBehaviour
 
                     bool isShowRed = false;
 					Vector3 pos2 = GetPos (x, y);
-					// The pooled instance from ListGoGrass is only moved here to test its bounds;
-					// the object kept in the scene is a fresh Instantiate.
+					// The pooled instance from ListGoGrass is only moved here to test its bounds,
+					// active while it is tested, as bounds are not updated while inactive; the
+					// object kept in the scene is a fresh Instantiate.
 					ListGoGrass[objIndex].transform.position = pos2;
-                    if (CheckCrash(ListGoGrass[objIndex]))
+					ListGoGrass[objIndex].SetActive(true);
+					bool isCrash = CheckCrash(ListGoGrass[objIndex]);
+					ListGoGrass[objIndex].SetActive(false);
+                    if (isCrash)
                     {
                         isShowRed = true;
                         // A blocked cell is skipped, so the red tint below is never reached from

@@ -58,10 +58,12 @@ public class MyAndroidAd : MyAd
         // rows means ads stay off.
         query.FindAsync().ContinueWith(t =>
         {
-            IEnumerable<AVObject> results = t.Result;
+            // A failed query or a show_flag that is not a number leaves ads off.
+            IEnumerable<AVObject> results = t.IsFaulted ? new List<AVObject>() : t.Result;
             foreach (var obj in results)
             {
-                var showFlag = int.Parse(obj["show_flag"].ToString());
+                int showFlag;
+                int.TryParse(obj["show_flag"].ToString(), out showFlag);
                 if (act != null)
                 {
                     act.Invoke(showFlag == 1);

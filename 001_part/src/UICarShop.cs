@@ -222,6 +222,9 @@ public class UICarShop : UIUnit
 		case EDataSyncState.Syncing:
 			m_txtLoginTip.text = "(同步中...)";
 			break;
+		case EDataSyncState.Fail:
+			m_txtLoginTip.text = "(同步失败)";
+			break;
 		}
 
 	}

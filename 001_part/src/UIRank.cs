@@ -111,13 +111,14 @@ public class UIRank : UIUnit
     public void GetTop(int num, System.Action<List<AVObject>> onGet)
     {
         AVQuery<AVObject> q = new AVQuery<AVObject>(tbName);
-        q.OrderBy("score");
+        q = q.OrderByDescending("score").Limit(num);
 
         List<AVObject> res = new List<AVObject>();
         q.FindAsync().ContinueWith(
             t =>
             {
-                var temp = t.Result;
+                // A failed query gives an empty list, so the screen still stops loading.
+                var temp = t.IsFaulted ? new List<AVObject>() : t.Result;
                 int index = 0;
                 foreach (AVObject item in temp)
                 {

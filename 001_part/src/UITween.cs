@@ -32,10 +32,11 @@ public abstract class UITween : MonoBehaviour {
 	{	
 		if (m_bIsAnim)
 		{
-			// A zero m_duration makes t infinite or NaN; infinity takes the end branch at once.
+			// A zero m_duration makes t infinite, or NaN when no time has passed; both take the end
+			// branch at once.
 			float t = (Time.time - m_beginTime) / m_duration;
-			// Loop only snaps to the target each frame and never restarts.
-			if (t >= 1)
+			// Loop starts again from the original each time it reaches the target.
+			if (t >= 1 || float.IsNaN(t))
 			{		
 				OnChange(m_vecTarget);
 				if (m_aniType == AniType.OneShot)
@@ -53,6 +54,10 @@ public abstract class UITween : MonoBehaviour {
 					m_beginTime = Time.time;
 					m_vecTarget = m_vecOriginal;
 					m_vecOriginal = GetOriginal();
+				}
+				else if (m_aniType == AniType.Loop)
+				{
+					m_beginTime = Time.time;
 				}
 			}
 			else

@@ -95,6 +95,8 @@ namespace AVOSCloud
         readonly string m_className;
         readonly List<KeyValuePair<string, object>> m_where = new List<KeyValuePair<string, object>>();
         string m_orderBy;
+        bool m_descending;
+        int m_limit = 100; // the service's default page size
 
         public AVQuery(string className) { m_className = className; }
 
@@ -107,6 +109,20 @@ namespace AVOSCloud
         public AVQuery<T> OrderBy(string key)
         {
             m_orderBy = key;
+            m_descending = false;
+            return this;
+        }
+
+        public AVQuery<T> OrderByDescending(string key)
+        {
+            m_orderBy = key;
+            m_descending = true;
+            return this;
+        }
+
+        public AVQuery<T> Limit(int count)
+        {
+            m_limit = count;
             return this;
         }
 
@@ -116,8 +132,9 @@ namespace AVOSCloud
             {
                 var rows = AVClient.Read(m_className).Select(r => new AVObject(m_className, r))
                     .Where(o => m_where.All(w => o.Has(w.Key, w.Value)));
-                if (m_orderBy != null) rows = rows.OrderBy(o => o.Get(m_orderBy) as IComparable);
-                return rows.Cast<T>().ToList().AsEnumerable();
+                if (m_orderBy != null)
+                    rows = m_descending ? rows.OrderByDescending(o => o.Get(m_orderBy) as IComparable) : rows.OrderBy(o => o.Get(m_orderBy) as IComparable);
+                return rows.Take(m_limit).Cast<T>().ToList().AsEnumerable();
             });
         }
     }

@@ -65,13 +65,16 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        /// <summary>The sprite's size times the world scale, turned, as an axis-aligned box.</summary>
+        Bounds m_bounds;
+        /// <summary>The sprite's size times the world scale, turned, as an axis-aligned box; as in
+        /// Unity it is not updated while the object is inactive.</summary>
         public Bounds bounds
         {
             get
             {
+                if (!gameObject.activeInHierarchy) return m_bounds;
                 var size = sprite == null ? Vector2.zero : sprite.rect.size / sprite.pixelsPerUnit;
-                return Box.Around(transform, size, Vector2.zero);
+                return m_bounds = Box.Around(transform, size, Vector2.zero);
             }
         }
     }
