@@ -42,13 +42,14 @@ public class AfterGameJobs
         // More rows than the cloud returns by default: the top ones still come first.
         var rows = Enumerable.Range(1, 120).Select(i => "{\"name\":\"p" + i + "\",\"score\":" + i + ",\"objectId\":\"" + i + "\"}");
         Host.Cloud(data, "Rank", "[" + string.Join(",", rows) + "]");
-        output = Host.Play(data, "wait 2;click m_btnRange;wait 1;show");
+        const string openRank = "wait 2;click m_btnRange;wait 1;show";
+        output = Host.Play(data, openRank);
         Assert.Contains("m_lblName: p120", output);
         Assert.Equal(50, Count(output, "m_lblName: "));
 
         // The cloud failing: an empty list, and loading stops.
         Host.Cloud(data, "Rank", "unreadable");
-        output = Host.Play(data, "wait 2;click m_btnRange;wait 1;show");
+        output = Host.Play(data, openRank);
         Assert.Contains("screen: Rank", output);
         Assert.DoesNotContain("loading", output);
     }

@@ -77,15 +77,17 @@ public class MapRules
         Assert.Equal(free + 2, pool.Count);
         Assert.Contains(gold, pool);
     }
+
     [Fact]
     public void Scenery_is_kept_off_the_road_and_off_other_scenery()
     {
         var map = NewGame();
-        var scenery = map.m_objGenerator.gameObject.GetComponentsInChildren<SpriteRenderer>().Select(sr => sr.bounds).ToList();
+        System.Func<IEnumerable<Bounds>> shown = () => map.m_objGenerator.gameObject.GetComponentsInChildren<SpriteRenderer>().Select(sr => sr.bounds);
+        var scenery = shown().ToList();
         for (int step = 0; step < 20; step++)
         {
             Advance(map);
-            var placed = map.m_objGenerator.gameObject.GetComponentsInChildren<SpriteRenderer>().Select(sr => sr.bounds).Except(scenery).ToList();
+            var placed = shown().Except(scenery).ToList();
             foreach (var b in placed)
                 Assert.DoesNotContain(map.m_listCurrentRoads, r => r.GetBounds().Intersects(b));
             scenery.AddRange(placed);
