@@ -135,7 +135,7 @@ public static class Program
         {
             Console.WriteLine("gold: " + Game.s_instance.Money);
             Console.WriteLine("score: " + Game.s_instance.Score);
-            Console.WriteLine("theme: " + s_themes[Game.s_instance.m_themeTpye]);
+            Console.WriteLine("theme: " + s_themes[Game.s_instance.m_themeType]);
         }
         if (AudioManager.s_instance != null)
             Console.WriteLine("sound: " + (AudioManager.s_instance.BIsSoundOn ? "on" : "off"));

@@ -47,7 +47,7 @@ public class AudioManager : MonoBehaviour
 
     bool m_bIsForbidden = false;
     float m_forbidTime;
-    float m_currenTime;
+    float m_currentTime;
     public void PlaySoundForbid(int index, float forbidTime)
     {
         if (BIsSoundOn == false)
@@ -67,7 +67,7 @@ public class AudioManager : MonoBehaviour
         {
             m_bIsForbidden = true;
             m_forbidTime = forbidTime;
-            m_currenTime = 0;
+            m_currentTime = 0;
         }
     }
 
@@ -82,7 +82,7 @@ public class AudioManager : MonoBehaviour
             return;
         }
         AudioClip clip = m_arrClip[index];
-        AudioSource source = GetAudiSource();
+        AudioSource source = GetAudioSource();
         if (source != null)
         {
             source.PlayOneShot(clip, 0.45f);
@@ -93,11 +93,11 @@ public class AudioManager : MonoBehaviour
     {
         if (m_bIsForbidden == true)
         {
-            m_currenTime += Time.deltaTime;
-            if (m_currenTime > m_forbidTime)
+            m_currentTime += Time.deltaTime;
+            if (m_currentTime > m_forbidTime)
             {
                 m_bIsForbidden = false;
-                m_currenTime = 0;
+                m_currentTime = 0;
                 m_forbidTime = 0;
             }
         }
@@ -116,7 +116,7 @@ public class AudioManager : MonoBehaviour
         PlaySound(index);
     }
 
-    AudioSource GetAudiSource()
+    AudioSource GetAudioSource()
     {
         for (int i = 0; i < m_arrSource.Length; i++)
         {

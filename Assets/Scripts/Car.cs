@@ -37,7 +37,7 @@ public class Car : MonoBehaviour
 
     public float m_fAdjustSpeed;
 
-    float m_fAjustBeginTime;
+    float m_fAdjustBeginTime;
 
     float m_fTargetRotation;
 
@@ -116,7 +116,7 @@ public class Car : MonoBehaviour
 
         // Slowing down is applied before speeding up, so the net change each frame is acceleration
         // minus drag along the heading.
-        SlowDonw();
+        SlowDown();
 
         SpeedUp();
 
@@ -176,7 +176,7 @@ public class Car : MonoBehaviour
         if (Road.s_curRoad.m_isCorner == false)
         {
             m_bIsAdjusting = true;
-            m_fAjustBeginTime = Time.time;
+            m_fAdjustBeginTime = Time.time;
         }
     }
 
@@ -350,7 +350,7 @@ public class Car : MonoBehaviour
         m_vecCurrentSpeed.z = FixPara(m_vecCurrentSpeed.z, speedUpz, speedMaxz);
     }
 
-    void SlowDonw()
+    void SlowDown()
     {
         float currentAStop = m_fAStop * m_dtCar; 
         m_vecCurrentSpeed.x = FixPara(m_vecCurrentSpeed.x, currentAStop, 0);
@@ -400,7 +400,7 @@ public class Car : MonoBehaviour
             Road roadCur = other.transform.parent.GetComponent<Road>() as Road;
 
             // The hint is for the next corner ahead; type 2 (out to the left) is passed as the flag.
-            int roadType = MapMgr.s_instance.GetNextConer().m_type;
+            int roadType = MapMgr.s_instance.GetNextCorner().m_type;
             EventDispatcher.TriggerEvent<bool>("Event.OnEnterGuideLine", roadType == 2);
         }
         else if (other.transform.CompareTag("GuideLeft"))

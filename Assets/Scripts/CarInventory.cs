@@ -21,16 +21,16 @@ public class CarInventory
         }
     }
 
-    int m_currentSelectIdex;
+    int m_currentSelectIndex;
     public int CurrentSelectIndex
     {
         get
         {
-            return m_currentSelectIdex;
+            return m_currentSelectIndex;
         }
         set
         {
-            m_currentSelectIdex = value;
+            m_currentSelectIndex = value;
             PlayerPrefs.SetInt(SELECT_CAR, value);
         }
     }

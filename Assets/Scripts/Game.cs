@@ -6,7 +6,7 @@ using Mogo.Util;
 public class Game : MonoBehaviour
 {
 
-	public int m_themeTpye;
+	public int m_themeType;
 
 	private string[] m_arrMapResName = new string[]{
 		"MapRes/Grass",
@@ -174,11 +174,11 @@ public class Game : MonoBehaviour
 		GuideMgr.Init();
 		if(GuideMgr.s_instance.NeedGuide)
 		{
-			m_themeTpye = 0;
+			m_themeType = 0;
 		}
 		else
 		{
-			m_themeTpye = UnityEngine.Random.Range(0,4);
+			m_themeType = UnityEngine.Random.Range(0,4);
 		}
 
 		// Preloads all map resources up front rather than on the first lookup.
@@ -286,11 +286,11 @@ public class Game : MonoBehaviour
         UIMgr.s_instance.Show("GameOver", false);
         if(GuideMgr.s_instance.NeedGuide)
 		{
-			m_themeTpye = 0;
+			m_themeType = 0;
 		}
 		else
 		{
-			m_themeTpye = UnityEngine.Random.Range(0,4);
+			m_themeType = UnityEngine.Random.Range(0,4);
 		}
 		if (m_bNeedShowLike)
 		{
@@ -389,9 +389,9 @@ public class Game : MonoBehaviour
     /// <summary>
     /// Price is taken without a balance check, so money can go negative.
     /// </summary>
-    public void BuyCar(int m_currentIndex)
+    public void BuyCar(int index)
     {
-        var car = StaticData.s_instance.m_dicCarItem[m_currentIndex];
+        var car = StaticData.s_instance.m_dicCarItem[index];
         AddMoney(-car.price);
         CarInventory.s_instance.AddCar(car.index);
     }

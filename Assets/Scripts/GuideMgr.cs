@@ -4,7 +4,7 @@ using Mogo.Util;
 public class GuideMgr {
 
     public static GuideMgr s_instance;
-	float m_releasTime = Time.time;
+	float m_releaseTime = Time.time;
 	public enum EState{
 		WaiteEnterLine,
 		WaiteTurn,

@@ -7,7 +7,7 @@ public class MapMgr : MonoBehaviour {
 
     public static MapMgr s_instance;
  	public Transform m_startPos;
-	public Road[] m_roadPrefab2;// 1,2 拐角 3 基础道路
+	public Road[] m_arrRoadPrefab;// 1,2 拐角 3 基础道路
 	public Gold[] m_arrGoldPool;
 	public int m_roadNum;
 	int m_currId = 0;
@@ -134,9 +134,9 @@ public class MapMgr : MonoBehaviour {
 
 		// total is never zero: choosing one type resets the other to 0, so at least one type is
 		// always allowed.
-		int a= Random.Range(0, total); // rand can not zero
+		int index = Random.Range(0, total); // rand can not zero
 
-		int cornerType = m_arrCornerType[a];
+		int cornerType = m_arrCornerType[index];
 
 
 		m_dicCornerCount[cornerType] += 1;
@@ -197,7 +197,7 @@ public class MapMgr : MonoBehaviour {
 			}
 			else
 			{
-				currentRoad = Instantiate(m_roadPrefab2[cornerType]);
+				currentRoad = Instantiate(m_arrRoadPrefab[cornerType]);
 			}
 			currentRoad.transform.SetParent(this.transform);
 			currentRoad.transform.localScale = Vector3.one;
@@ -205,7 +205,7 @@ public class MapMgr : MonoBehaviour {
 			if(m_listCurrentRoads.Count > 0)
 			{
 				var anchorRoad = m_listCurrentRoads[m_listCurrentRoads.Count-1];
-				currentRoad.ConnectToAnthorRoad(anchorRoad);
+				currentRoad.ConnectToAnotherRoad(anchorRoad);
 
 			}
 			else
@@ -339,12 +339,12 @@ public class MapMgr : MonoBehaviour {
 
 	}
 
-	public Road GetNextConer()
+	public Road GetNextCorner()
 	{
-		var dick = Road.s_curRoad.m_id;
+		var curId = Road.s_curRoad.m_id;
 		for(int i=0; i<m_listCurrentRoads.Count; i++)
 		{
-			if(m_listCurrentRoads[i].m_id <= dick)
+			if(m_listCurrentRoads[i].m_id <= curId)
 			{
 				continue;
 			}

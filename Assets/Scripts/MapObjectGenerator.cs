@@ -69,14 +69,14 @@ public class MapObjectGenerator : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        CheckRecyle();
+        CheckRecycle();
     }
 
     /// <summary>
     /// Removes at most one object per frame, oldest first, once it is more than 15 units from the
     /// target.
     /// </summary>
-    void CheckRecyle()
+    void CheckRecycle()
     {
         if (m_listGoHasCreate.Count <= 0) return;
         if ((m_listGoHasCreate[0].transform.position - m_target.position).magnitude > 15f)
@@ -96,11 +96,11 @@ public class MapObjectGenerator : MonoBehaviour
         m_setIndex.Clear();
         GetStart(pos, type, dirX, dirY);
         int rowCount = type == 0 ? m_num : m_numCornerX;
-        int rowCount2 = type == 0 ? m_num : m_numCornerY;
+        int columnCount = type == 0 ? m_num : m_numCornerY;
         int index;
         for (int i = 0; i < rowCount; i++)
         {
-            for (int j = 0; j < rowCount2; j++)
+            for (int j = 0; j < columnCount; j++)
             {
 
 
@@ -250,7 +250,7 @@ public class MapObjectGenerator : MonoBehaviour
             return m_radiusVec;
         }
     }
-    private Vector2 m_radiusVecConer = Vector2.zero;
+    private Vector2 m_radiusVecCorner = Vector2.zero;
     private Vector2 RadiusVecCorner
     {
         get
@@ -259,10 +259,10 @@ public class MapObjectGenerator : MonoBehaviour
             {
                 // Values are cached on first read, so later changes to the corner sizes or counts
                 // are not seen.
-                m_radiusVecConer = new Vector2(m_sizeCornerX * (m_numCornerX - 1), m_sizeCornerY * (m_numCornerY - 1));
+                m_radiusVecCorner = new Vector2(m_sizeCornerX * (m_numCornerX - 1), m_sizeCornerY * (m_numCornerY - 1));
                 m_bInitRadiusVecCorner = true;
             }
-            return m_radiusVecConer;
+            return m_radiusVecCorner;
         }
     }
 

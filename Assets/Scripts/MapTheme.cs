@@ -17,7 +17,7 @@ public class MapTheme : MonoBehaviour
     public int[] m_arrGenerateRate;
     public int[] m_arrIngnoreNum;
     /// <summary>
-    /// Game.s_instance.m_themeTpye indexes every per-theme array here, so each must hold an entry
+    /// Game.s_instance.m_themeType indexes every per-theme array here, so each must hold an entry
     /// for themes 0 to 3, in the order grass, desert, snow, night.
     /// </summary>
     void Awake()
@@ -27,7 +27,7 @@ public class MapTheme : MonoBehaviour
         list.Add(m_arrRoadDesert);
         list.Add(m_arrRoadSnow);
         list.Add(m_arrRoadNight);
-        int indexTheme = Game.s_instance.m_themeTpye;
+        int indexTheme = Game.s_instance.m_themeType;
         // Theme 3 is night: the car is dimmed and the night backgrounds are shown.
         if (indexTheme == 3)
         {
@@ -45,7 +45,7 @@ public class MapTheme : MonoBehaviour
 
         m_camera.backgroundColor = m_colorTheme[indexTheme];
 
-        m_mapMgr.m_roadPrefab2 = list[indexTheme];
+        m_mapMgr.m_arrRoadPrefab = list[indexTheme];
 
         // Runs in Awake so the generator gets its prefabs before it first builds its ListGoGrass
         // pool.

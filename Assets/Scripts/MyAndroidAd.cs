@@ -9,7 +9,7 @@ using System;
 /// </summary>
 public class MyAndroidAd : MyAd
 {
-    AndroidJavaObject m_androiAd = new AndroidJavaObject("com.surge.AndroidAd");
+    AndroidJavaObject m_androidAd = new AndroidJavaObject("com.surge.AndroidAd");
     bool m_bHasInit = false;
 
     void Awake()
@@ -35,13 +35,13 @@ public class MyAndroidAd : MyAd
                 Mogo.Util.TimerHeap.AddTimer(0, 0, () =>
                 {
                     base.Init();
-                    if (m_androiAd == null)
+                    if (m_androidAd == null)
                     {
-                        m_androiAd = new AndroidJavaObject("com.surge.AndroidAd");
+                        m_androidAd = new AndroidJavaObject("com.surge.AndroidAd");
                     }
-                    m_androiAd.CallStatic("initBanner", "YOUR_AD_APP_ID", "YOUR_BANNER_POS_ID");
-                    m_androiAd.CallStatic("initInsetAd", "YOUR_AD_APP_ID", "YOUR_INSET_POS_ID");
-                    m_androiAd.CallStatic("initSplashAd", "YOUR_AD_APP_ID", "YOUR_SPLASH_POS_ID");
+                    m_androidAd.CallStatic("initBanner", "YOUR_AD_APP_ID", "YOUR_BANNER_POS_ID");
+                    m_androidAd.CallStatic("initInsetAd", "YOUR_AD_APP_ID", "YOUR_INSET_POS_ID");
+                    m_androidAd.CallStatic("initSplashAd", "YOUR_AD_APP_ID", "YOUR_SPLASH_POS_ID");
                     Debug.Log("end init ad");
 
                     m_bHasInit = true;
@@ -82,7 +82,7 @@ public class MyAndroidAd : MyAd
         {
             return;
         }
-        m_androiAd.CallStatic("showInset");
+        m_androidAd.CallStatic("showInset");
     }
 
     public override void ShowSplashAd()
@@ -93,7 +93,7 @@ public class MyAndroidAd : MyAd
         }
         Debug.Log("begin ShowSplashAd");
         // Showing a splash ad here re-runs the splash init call rather than a separate show call.
-        m_androiAd.CallStatic("initSplashAd", "YOUR_AD_APP_ID", "YOUR_SPLASH_POS_ID");
+        m_androidAd.CallStatic("initSplashAd", "YOUR_AD_APP_ID", "YOUR_SPLASH_POS_ID");
         Debug.Log("end ShowSplashAd");
     }
 
@@ -105,11 +105,11 @@ public class MyAndroidAd : MyAd
         }
         if (isVisible == true)
         {
-            m_androiAd.CallStatic("showBannerAd");
+            m_androidAd.CallStatic("showBannerAd");
         }
         else
         {
-            m_androiAd.CallStatic("doCloseBanner");
+            m_androidAd.CallStatic("doCloseBanner");
         }
     }
 }

@@ -51,7 +51,7 @@ public class Road : MonoBehaviour
         return Sr.bounds;
     }
 
-    public bool m_isVisiable = true;
+    public bool m_isVisible = true;
 
 
     bool m_bHasAddScore = false;
@@ -89,12 +89,12 @@ public class Road : MonoBehaviour
 
     void OnBecameVisible()
     {
-        m_isVisiable = true;
+        m_isVisible = true;
     }
 
     void OnBecameInvisible()
     {
-        m_isVisiable = false;
+        m_isVisible = false;
     }
 
     /// <summary>
@@ -121,10 +121,10 @@ public class Road : MonoBehaviour
     /// piece's height past its edge, then applies the m_fixX or m_fixX2 offsets scaled by the map
     /// scale.
     /// </summary>
-    public void ConnectToAnthorRoad(Road road)
+    public void ConnectToAnotherRoad(Road road)
     {
 
-        transform.eulerAngles = road.GetOutRoatationZ();
+        transform.eulerAngles = road.GetOutRotationZ();
         Vector3 pos = road.GetEdgePos();
         if (road.m_type == 0)
         {
@@ -155,7 +155,7 @@ public class Road : MonoBehaviour
 		}
     }
 
-    public Vector3 GetOutRoatationZ()
+    public Vector3 GetOutRotationZ()
     {
         return Vector3.forward * m_outRotation + transform.eulerAngles;
     }

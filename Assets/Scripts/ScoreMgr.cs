@@ -30,8 +30,8 @@ public class ScoreMgr {
     /// </summary>
     public bool CheckNewRecord(int score)
     {
-        int heighestScore = GetRecord();
-        if (score > heighestScore)
+        int highestScore = GetRecord();
+        if (score > highestScore)
         {
             SaveRecord(score);
             return true;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class TurnEffect : MonoBehaviour
 {
     public ParticleSystem m_ps;
-    ParticleSystem m_ps2;
+    ParticleSystem m_psPlaying;
     public float m_interval;
     bool m_bAnim = false;
     float m_lastTime;
@@ -24,18 +24,18 @@ public class TurnEffect : MonoBehaviour
         m_bAnim = true;
         ParticleSystem ps = CreatePs();
         ps.Play();
-        m_ps2 = ps;
+        m_psPlaying = ps;
     }
 
     public void Stop()
     {
         m_bAnim = false;
 
-        if (m_ps2 != null)
+        if (m_psPlaying != null)
         {
-            m_ps2.Stop();
+            m_psPlaying.Stop();
             // Destroyed a second after stopping so existing particles can fade out first.
-            StartCoroutine(RemovePs(m_ps2.gameObject));
+            StartCoroutine(RemovePs(m_psPlaying.gameObject));
         }
     }
 

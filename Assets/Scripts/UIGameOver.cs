@@ -73,7 +73,7 @@ public class UIGameOver : UIUnit
     {
         m_txtShareTip.gameObject.SetActive(!Game.s_instance.BHasShare);
 
-        if (Game.s_instance.m_themeTpye == 3)
+        if (Game.s_instance.m_themeType == 3)
         {
             this.m_imgGameOver.color = Color.white;
         }
@@ -96,7 +96,7 @@ public class UIGameOver : UIUnit
             m_btnCar.GetComponent<UITweenScale>().Stop(Vector3.one);
         }
 
-        switch (Game.s_instance.m_themeTpye)
+        switch (Game.s_instance.m_themeType)
         {
             case 0:
                 m_imgBg.color = new Color(1, 252f / 255f, 209f / 255f, 0.5f);

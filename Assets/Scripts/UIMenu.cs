@@ -56,7 +56,7 @@ public class UIMenu : UIUnit
 
     void SetupThemeType()
     {
-        int type = Game.s_instance.m_themeTpye;
+        int type = Game.s_instance.m_themeType;
         //处理金币和数字 
         switch (type)
         {
@@ -111,7 +111,7 @@ public class UIMenu : UIUnit
     {
         if (AudioManager.s_instance.BIsSoundOn)
         {
-            m_imgSound.sprite = m_dicThemeRes[Game.s_instance.m_themeTpye].m_spSoundOn;
+            m_imgSound.sprite = m_dicThemeRes[Game.s_instance.m_themeType].m_spSoundOn;
             if (bNeedSound)
             {
                 AudioManager.s_instance.PlaySound(3);
@@ -119,7 +119,7 @@ public class UIMenu : UIUnit
         }
         else
         {
-            m_imgSound.sprite = m_dicThemeRes[Game.s_instance.m_themeTpye].m_spSoundOf;
+            m_imgSound.sprite = m_dicThemeRes[Game.s_instance.m_themeType].m_spSoundOf;
         }
     }
 

@@ -24,24 +24,24 @@ public class UIRank : UIUnit
         UIMgr.s_instance.ShowPreUI();
     }
 
-    void CreatePerfab()
+    void CreatePrefab()
     {
-        m_listGird = new List<UIRankContent>();
+        m_listGrid = new List<UIRankContent>();
         for (int i = 0; i < m_girdNum; i++)
         {
             var obj = GameObject.Instantiate(m_perfabGird) as UIRankContent;
             obj.transform.SetParent(m_root.transform,false);
 
-            m_listGird.Add(obj);
+            m_listGrid.Add(obj);
         }
     }
 
     protected override void OnShow()
     {
         m_goLoading.SetActive(true);
-        if (m_listGird == null)
+        if (m_listGrid == null)
         {
-            CreatePerfab();
+            CreatePrefab();
         }
 
         m_root.SetActive(false);
@@ -62,14 +62,14 @@ public class UIRank : UIUnit
                 {
                     var name = list[i]["name"].ToString();
                     var score = list[i].ObjectId.ToString();
-                    m_listGird[i].Init((i + 1).ToString(), name, list[i]["score"].ToString());
+                    m_listGrid[i].Init((i + 1).ToString(), name, list[i]["score"].ToString());
 
-                    m_listGird[i].gameObject.SetActive(true);
+                    m_listGrid[i].gameObject.SetActive(true);
                 }
 
                 for (int i = list.Count; i < m_girdNum; i++)
                 {
-                    m_listGird[i].gameObject.SetActive(false);
+                    m_listGrid[i].gameObject.SetActive(false);
                 }
 
                 m_scrollView.verticalNormalizedPosition = 1;
@@ -167,5 +167,5 @@ public class UIRank : UIUnit
 
     public UIRankContent m_perfabGird;
     public ScrollRect m_scrollView;
-    List<UIRankContent> m_listGird;
+    List<UIRankContent> m_listGrid;
 }
