@@ -42,7 +42,7 @@ public class AudioManager : MonoBehaviour
 
         // Defaults to sound on when nothing is saved; assigning the property writes the value
         // straight back to PlayerPrefs.
-        BIsSoundOn = PlayerPrefs.GetInt("SoundOn", 1) == 0 ? false : true;
+        BIsSoundOn = PlayerPrefs.GetInt("SoundOn", 1) != 0;
     }
 
     bool m_bIsForbidden = false;

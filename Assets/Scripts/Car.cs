@@ -97,7 +97,7 @@ public class Car : MonoBehaviour
     {
         s_car = this;
         m_fAStop = m_fAStopNormal;
-        SpriteRenderer sr = GetComponent<SpriteRenderer>() as SpriteRenderer;
+        SpriteRenderer sr = GetComponent<SpriteRenderer>();
         sr.sprite = Game.s_instance.CurrentCar.GetSp();
 
         SpeedFix = m_fix;
@@ -392,13 +392,11 @@ public class Car : MonoBehaviour
     {
         if (other.transform.name.Equals(GoldTag))
         {
-            Gold gold = other.transform.parent.GetComponent<Gold>() as Gold;
+            Gold gold = other.transform.parent.GetComponent<Gold>();
             Game.s_instance.OnEatGold(gold);
         }
         else if (other.transform.CompareTag("Guide"))
         {
-            Road roadCur = other.transform.parent.GetComponent<Road>() as Road;
-
             // The hint is for the next corner ahead; type 2 (out to the left) is passed as the flag.
             int roadType = MapMgr.s_instance.GetNextCorner().m_type;
             EventDispatcher.TriggerEvent<bool>("Event.OnEnterGuideLine", roadType == 2);

@@ -13,7 +13,7 @@ public class CarEffect : MonoBehaviour
     float m_duration = 0.5f;
     public void Start()
     {
-        m_psTurn = Instantiate(m_psTurnPrefab) as ParticleSystem;
+        m_psTurn = Instantiate(m_psTurnPrefab);
     }
 
     public void Turn()

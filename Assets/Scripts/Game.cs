@@ -104,7 +104,7 @@ public class Game : MonoBehaviour
     private bool m_bHasLike{
         get
         {
-            return PlayerPrefs.GetInt("HasLike", 0) != 0 ? true : false;
+            return PlayerPrefs.GetInt("HasLike", 0) != 0;
         }
 
         set
@@ -362,7 +362,7 @@ public class Game : MonoBehaviour
     public bool BHasShare
     {
         get {
-            return PlayerPrefs.GetInt("hasShare", 0) == 0 ? false : true ;
+            return PlayerPrefs.GetInt("hasShare", 0) != 0;
         }
         set
         {

@@ -41,8 +41,7 @@ public class GameLogo : MonoBehaviour {
 		// Waits one physics step so instantiating the managers does not happen in the same frame
 		// as Start.
 		yield return new WaitForFixedUpdate ();
-        UnityEngine.Object uiPrefab = Resources.Load("UIMgr");
-        m_goUi =  Instantiate(uiPrefab) as GameObject;
+        m_goUi =  Instantiate(Resources.Load("UIMgr")) as GameObject;
         m_goAudio=Instantiate(Resources.Load("AudioMgr")) as GameObject;
 	}
 	float m_timeStart;

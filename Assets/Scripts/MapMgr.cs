@@ -171,7 +171,6 @@ public class MapMgr : MonoBehaviour {
 	{
 		
 		Road currentRoad = null;
-		int c = 0;
 		while(true)
 		{
 			var cornerType = 0;
@@ -217,7 +216,6 @@ public class MapMgr : MonoBehaviour {
 			}
 
 			
-			c++;
 			// The loop never repeats: a road that overlaps existing ones is recycled and SetupRoad
 			// returns, and Update tries again next frame.
 			if(IsOk(currentRoad))
@@ -256,7 +254,7 @@ public class MapMgr : MonoBehaviour {
 			var roadG = m_listCurrentRoads[m_listCurrentRoads.Count-3];
 
 			var offsetUp = roadG.GetBounds().size.y * 0.5f * roadG.transform.up.normalized;
-			var posCenter = roadG.m_isCorner? roadG.GetBounds().center - offsetUp:roadG.transform.transform.position;
+			var posCenter = roadG.m_isCorner? roadG.GetBounds().center - offsetUp:roadG.transform.position;
 			m_objGenerator.GenerateObjects(posCenter, roadG.m_type, roadG.transform.right.normalized, roadG.transform.up.normalized);
 		}
 	}

@@ -97,7 +97,6 @@ public class MapObjectGenerator : MonoBehaviour
         GetStart(pos, type, dirX, dirY);
         int rowCount = type == 0 ? m_num : m_numCornerX;
         int columnCount = type == 0 ? m_num : m_numCornerY;
-        int index;
         for (int i = 0; i < rowCount; i++)
         {
             for (int j = 0; j < columnCount; j++)
@@ -126,7 +125,6 @@ public class MapObjectGenerator : MonoBehaviour
                     x = (i * (m_sizeCornerX * dirX.x)) + m_arrStartPoint[0];
                     y = (j * (m_sizeCornerY * dirY.y)) + m_arrStartPoint[1];
                 }
-                index = (i << 16) + j;
                 int rand = UnityEngine.Random.Range(1, 101);
 
                 // With m_rate 30 and rand in 1..100, a cell is tried when rand is 1..29, about a
@@ -192,7 +190,6 @@ public class MapObjectGenerator : MonoBehaviour
             }
             Vector3 vec = sr1.bounds.center - b.center;
             float scale1 = MapMgr.s_instance.transform.localScale.x;
-            float scale2 = transform.localScale.x;
             // Beyond plain bounds overlap, a sprite whose center lies within 0.4 of the summed
             // sizes on both axes also counts as a hit, with road size scaled by the map scale,
             // e.g. sizes 2 and 4 at scale 1 give a 2.4 limit.

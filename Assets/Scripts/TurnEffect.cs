@@ -56,14 +56,13 @@ public class TurnEffect : MonoBehaviour
 
     ParticleSystem CreatePs()
     {
-        Transform trans;
         ParticleSystem ret = Instantiate(m_ps);
-        trans = ret.transform;
+        Transform trans = ret.transform;
 
         // Keeps the prefab's local offset after parenting, instead of its world position.
         Vector3 pos = trans.localPosition;
         trans.SetParent(transform);
-        trans.transform.localPosition = pos;
+        trans.localPosition = pos;
 
         return ret;
     }

@@ -29,7 +29,7 @@ public class UIRank : UIUnit
         m_listGrid = new List<UIRankContent>();
         for (int i = 0; i < m_girdNum; i++)
         {
-            var obj = GameObject.Instantiate(m_perfabGird) as UIRankContent;
+            var obj = GameObject.Instantiate(m_perfabGird);
             obj.transform.SetParent(m_root.transform,false);
 
             m_listGrid.Add(obj);
@@ -61,7 +61,6 @@ public class UIRank : UIUnit
                 for (int i = 0; i < list.Count && i < m_girdNum; i++)
                 {
                     var name = list[i]["name"].ToString();
-                    var score = list[i].ObjectId.ToString();
                     m_listGrid[i].Init((i + 1).ToString(), name, list[i]["score"].ToString());
 
                     m_listGrid[i].gameObject.SetActive(true);
@@ -119,7 +118,6 @@ public class UIRank : UIUnit
             {
                 // A failed query gives an empty list, so the screen still stops loading.
                 var temp = t.IsFaulted ? new List<AVObject>() : t.Result;
-                int index = 0;
                 foreach (AVObject item in temp)
                 {
                     res.Add(item);
@@ -144,7 +142,7 @@ public class UIRank : UIUnit
                     }
                 });
 
-                index = 0;
+                int index = 0;
                 foreach (var item in res)
                 {
                     Debug.Log(string.Format("{0},name:{1},score:{2}", index++, item["name"], item["score"]));
