@@ -399,12 +399,12 @@ public class Car : MonoBehaviour
         {
             // The hint is for the next corner ahead; type 2 (out to the left) is passed as the flag.
             int roadType = MapMgr.s_instance.GetNextCorner().m_type;
-            EventDispatcher.TriggerEvent<bool>("Event.OnEnterGuideLine", roadType == 2);
+            EventDispatcher.TriggerEvent<bool>(InGameEvent.OnEnterGuideLine, roadType == 2);
         }
         else if (other.transform.CompareTag("GuideLeft"))
         {
 
-            EventDispatcher.TriggerEvent("Event.OnLeaveGuideLine");
+            EventDispatcher.TriggerEvent(InGameEvent.OnLeaveGuideLine);
         }
     }
 

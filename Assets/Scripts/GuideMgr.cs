@@ -28,10 +28,10 @@ public class GuideMgr {
 		{
 			return;
 		}
-		EventDispatcher.AddEventListener<bool>("Event.OnEnterGuideLine", OnEnterGuideLine);
-		EventDispatcher.AddEventListener("Event.OnLeaveGuideLine", OnLeaveGuideLine);
-		EventDispatcher.AddEventListener("Event.OnTurn", OnTurn);
-		EventDispatcher.AddEventListener("Event.OnRelease", OnRelease);
+		EventDispatcher.AddEventListener<bool>(InGameEvent.OnEnterGuideLine, OnEnterGuideLine);
+		EventDispatcher.AddEventListener(InGameEvent.OnLeaveGuideLine, OnLeaveGuideLine);
+		EventDispatcher.AddEventListener(InGameEvent.OnTurn, OnTurn);
+		EventDispatcher.AddEventListener(InGameEvent.OnRelease, OnRelease);
 	}
 
 

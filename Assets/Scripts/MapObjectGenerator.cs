@@ -73,13 +73,13 @@ public class MapObjectGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes at most one object per frame, oldest first, once it is more than 15 units from the
-    /// target.
+    /// Removes at most one object per frame, oldest first, once it is more than m_far units from
+    /// the target.
     /// </summary>
     void CheckRecycle()
     {
         if (m_listGoHasCreate.Count <= 0) return;
-        if ((m_listGoHasCreate[0].transform.position - m_target.position).magnitude > 15f)
+        if ((m_listGoHasCreate[0].transform.position - m_target.position).magnitude > m_far)
         {
             GameObject goRemove = m_listGoHasCreate[0];
             m_listGoHasCreate.RemoveAt(0);

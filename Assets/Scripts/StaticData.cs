@@ -36,7 +36,7 @@ public class StaticData
 
     public Dictionary<int, iCarItem> m_dicCarItem;
     /// <summary>
-    /// Must hold at least 18 entries, one per car index used by the constructor.
+    /// One name per car; the constructor makes a car for each entry.
     /// </summary>
     private string[] m_arrName = new string[18] { "红色敞篷跑车",
         "出租车",
@@ -60,7 +60,7 @@ public class StaticData
     {
         m_dicCarItem = new Dictionary<int, iCarItem>();
 
-        for (int i = 0; i < 18; i++)
+        for (int i = 0; i < m_arrName.Length; i++)
         {
             iCarItem item = new iCarItem();
 
