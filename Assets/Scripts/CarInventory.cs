@@ -73,22 +73,20 @@ public class CarInventory
 
     private HashSet<int> GetOpenedCar(string openCarStr)
     {
-        string res = openCarStr;
-
         HashSet<int> set = new HashSet<int>();
 
         // An empty string gives one empty part that is skipped; a part that is not a number makes
         // int.Parse throw.
-        string[] para = res.Split(',');
-        if (para != null && para.Length > 0)
+        string[] parts = openCarStr.Split(',');
+        if (parts != null && parts.Length > 0)
         {
-            for (int i = 0; i < para.Length; i++)
+            for (int i = 0; i < parts.Length; i++)
             {
-                if (para[i].Equals(string.Empty))
+                if (parts[i].Equals(string.Empty))
                 {
                     continue;
                 }
-                set.Add(int.Parse(para[i]));
+                set.Add(int.Parse(parts[i]));
             }
         }
         // Car 0 is always treated as owned, even with nothing saved.

@@ -99,11 +99,10 @@ public class DataSync {
                 State = EDataSyncState.Fail;
                 return;
             }
-            var tr = t.Result;
             // Cleared first so a query with no match yields an empty string and not the previous
             // record.
             m_avo = null;
-            foreach (var avo in tr)
+            foreach (var avo in t.Result)
             {
                 m_avo = avo;
                 break;

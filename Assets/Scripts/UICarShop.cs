@@ -241,8 +241,7 @@ public class UICarShop : UIUnit
             foreach (var item in StaticData.s_instance.m_dicCarItem.Values)
             {
                 var car = GameObject.Instantiate<UICarItem>(m_goCarPrefab);
-                var img = car.m_img;
-                img.sprite = item.GetSp();
+                car.m_img.sprite = item.GetSp();
 
                 car.transform.SetParent(m_listRoot);
                 car.m_rt.anchoredPosition = new Vector2(item.index * m_carGap, 0);

@@ -117,8 +117,8 @@ public class UIRank : UIUnit
             t =>
             {
                 // A failed query gives an empty list, so the screen still stops loading.
-                var temp = t.IsFaulted ? new List<AVObject>() : t.Result;
-                foreach (AVObject item in temp)
+                var results = t.IsFaulted ? new List<AVObject>() : t.Result;
+                foreach (AVObject item in results)
                 {
                     res.Add(item);
                 }
